@@ -1,0 +1,42 @@
+using System;
+using Xunit;
+
+namespace XactDotNetPure.Tests
+{
+    public class AudioEngineTests
+    {
+        [Fact]
+        public void EngineStartsUpdatesAndDisposes()
+        {
+            AudioEngine engine = new AudioEngine(Content.File("Demo.xgs"));
+            engine.Update();
+            engine.Dispose();
+
+            Assert.Throws<ArgumentNullException>(() => new AudioEngine(null));
+        }
+
+        [Fact]
+        public void GlobalVariablesRoundTrip()
+        {
+            using (AudioEngine engine = new AudioEngine(Content.File("Demo.xgs")))
+            {
+                engine.SetGlobalVariable("Intensity", 0.25f);
+
+                Assert.Equal(0.25f, engine.GetGlobalVariable("Intensity"));
+                Assert.Equal(343.5f, engine.GetGlobalVariable("SpeedOfSound"));
+                Assert.Throws<ArgumentNullException>(() => engine.GetGlobalVariable(null));
+                Assert.Throws<ArgumentNullException>(() => engine.SetGlobalVariable(null, 1f));
+            }
+        }
+
+        [Fact]
+        public void CategoriesAreFoundByName()
+        {
+            using (AudioEngine engine = new AudioEngine(Content.File("Demo.xgs")))
+            {
+                Assert.Equal("Music", engine.GetCategory("Music").Name);
+                Assert.Throws<InvalidOperationException>(() => engine.GetCategory("Speech"));
+            }
+        }
+    }
+}
