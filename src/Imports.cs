@@ -248,8 +248,8 @@ namespace XactDotNetPure
                     [MarshalAs(UnmanagedType.LPStr)] String xsbfile);
 
         /// <summary>
-        /// The state is returned as a float, so SoundBank compares it against 128f rather than
-        /// testing a bit.
+        /// The state bits are returned as a float, so SoundBank turns it back into bits to test
+        /// the in-use bit.
         /// </summary>
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern float XI_SOUNDBANK_GetState(

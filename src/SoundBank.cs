@@ -18,11 +18,11 @@ namespace XactDotNetPure
          {
              get
              {
-                 // Engine in-use value; the float result is compared directly because
-                 // XI_SOUNDBANK_GetState returns a float.
-                 const float XACT_STATE_INUSE = 128f;
+                 // Engine in-use bit; the engine reports it together with other state bits, so
+                 // the float that XI_SOUNDBANK_GetState returns is turned back into bits first.
+                 const UInt32 XACT_STATE_INUSE = 128;
                  float tmp = Imports.XI_SOUNDBANK_GetState(this.instance);
-                 return XACT_STATE_INUSE == tmp;
+                 return ((UInt32)tmp & XACT_STATE_INUSE) != 0;
              }
          }
 

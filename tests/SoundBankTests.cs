@@ -1,0 +1,126 @@
+using System;
+using System.Diagnostics;
+using Xunit;
+
+namespace XactDotNetPure.Tests
+{
+    public class SoundBankTests : IDisposable
+    {
+        private readonly AudioEngine engine;
+        private readonly WaveBank waveBank;
+        private readonly WaveBank streamingWaveBank;
+        private readonly SoundBank soundBank;
+
+        public SoundBankTests()
+        {
+            this.engine = new AudioEngine(Content.File("Demo.xgs"));
+            this.waveBank = new WaveBank(this.engine, Content.File("Demo.xwb"));
+            this.streamingWaveBank = new WaveBank(this.engine, Content.File("DemoStream.xwb"), 0, 64);
+            this.soundBank = new SoundBank(this.engine, Content.File("Demo.xsb"));
+        }
+
+        public void Dispose()
+        {
+            this.engine.Dispose();
+        }
+
+        [Fact]
+        public void MissingBankFilesAreRejected()
+        {
+            Assert.Throws<InvalidOperationException>(() => new WaveBank(this.engine, Content.File("None.xwb")));
+            Assert.Throws<InvalidOperationException>(() => new WaveBank(this.engine, Content.File("None.xwb"), 0, 64));
+            Assert.Throws<InvalidOperationException>(() => new SoundBank(this.engine, Content.File("None.xsb")));
+        }
+
+        [Fact]
+        public void CuePlaysPausesResumesAndStops()
+        {
+            Cue cue = this.soundBank.GetCue("Tone");
+            Assert.True(cue.IsPrepared);
+
+            cue.Play();
+            Assert.True(cue.IsPlaying);
+            Assert.True(this.soundBank.IsInUse);
+            Assert.Throws<InvalidOperationException>(() => cue.Play());
+
+            cue.Pause();
+            Assert.True(cue.IsPaused);
+            cue.Resume();
+            Assert.True(cue.IsPlaying);
+            Assert.False(cue.IsPaused);
+
+            cue.Stop(AudioStopOptions.Immediate);
+            Assert.True(Content.WaitFor(this.engine, () => cue.IsStopped));
+            Assert.True(Content.WaitFor(this.engine, () => !this.soundBank.IsInUse));
+        }
+
+        [Fact]
+        public void CueLeftAloneEndsStopped()
+        {
+            Cue cue = this.soundBank.GetCue("Tone");
+            cue.Play();
+
+            Assert.True(Content.WaitFor(this.engine, () => cue.IsStopped));
+            Assert.Throws<InvalidOperationException>(() => this.soundBank.GetCue("Silence"));
+        }
+
+        [Fact]
+        public void StreamingCuePlaysToItsEnd()
+        {
+            Cue cue = this.soundBank.GetCue("Theme");
+            Stopwatch watch = Stopwatch.StartNew();
+            cue.Play();
+
+            Assert.True(Content.WaitFor(this.engine, () => cue.IsStopped));
+            Assert.InRange(watch.Elapsed.TotalSeconds, 1.4, 3.0);
+        }
+
+        [Fact]
+        public void PlayCueUsesTheBankUntilTheCueEnds()
+        {
+            this.soundBank.PlayCue("Chime");
+
+            Assert.True(this.soundBank.IsInUse);
+            Assert.True(Content.WaitFor(this.engine, () => !this.soundBank.IsInUse));
+        }
+
+        [Fact]
+        public void CueVariablesRoundTrip()
+        {
+            Cue cue = this.soundBank.GetCue("Tone");
+            cue.SetVariable("Gain", 0.25f);
+
+            Assert.Equal(0.25f, cue.GetVariable("Gain"));
+            Assert.Throws<ArgumentNullException>(() => cue.SetVariable(null, 1f));
+            Assert.Throws<ArgumentNullException>(() => cue.GetVariable(null));
+        }
+
+        [Fact]
+        public void CategoryPausesResumesAndStopsItsCues()
+        {
+            AudioCategory music = this.engine.GetCategory("Music");
+            Cue cue = this.soundBank.GetCue("Theme");
+            cue.Play();
+
+            music.Pause();
+            Assert.True(Content.WaitFor(this.engine, () => cue.IsPaused));
+            music.Resume();
+            Assert.True(Content.WaitFor(this.engine, () => !cue.IsPaused && cue.IsPlaying));
+            music.Stop(AudioStopOptions.Immediate);
+            Assert.True(Content.WaitFor(this.engine, () => cue.IsStopped));
+        }
+
+        [Fact]
+        public void DisposeMarksCueAndBanksDisposed()
+        {
+            Cue cue = this.soundBank.GetCue("Tone");
+            cue.Dispose();
+            this.soundBank.Dispose();
+            this.waveBank.Dispose();
+
+            Assert.True(cue.IsDisposed);
+            Assert.True(this.soundBank.IsDisposed);
+            Assert.True(this.waveBank.IsDisposed);
+        }
+    }
+}
