@@ -111,6 +111,43 @@ namespace XactDotNetPure.Tests
         }
 
         [Fact]
+        public void Apply3DPositionsTheCue()
+        {
+            Cue cue = this.soundBank.GetCue("Tone");
+            XAudioListener listener = Listener();
+            XAudioEmitter emitter = new XAudioEmitter();
+            emitter.Position = new XVector3(3, 0, 4);
+
+            cue.Apply3D(listener, emitter);
+
+            Assert.Equal(5f, cue.GetVariable("Distance"), 3);
+            Assert.Throws<ArgumentNullException>(() => cue.Apply3D(null, emitter));
+            Assert.Throws<ArgumentNullException>(() => cue.Apply3D(listener, null));
+        }
+
+        [Fact]
+        public void PlayCuePlaysPositioned()
+        {
+            XAudioEmitter emitter = new XAudioEmitter();
+            emitter.Position = new XVector3(3, 0, 0);
+
+            this.soundBank.PlayCue("Tone", Listener(), emitter);
+
+            Assert.True(this.soundBank.IsInUse);
+        }
+
+        /// <summary>
+        /// A listener at the origin facing (0,0,-1) with up (0,1,0).
+        /// </summary>
+        private static XAudioListener Listener()
+        {
+            XAudioListener listener = new XAudioListener();
+            listener.Forward = new XVector3(0, 0, -1);
+            listener.Up = new XVector3(0, 1, 0);
+            return listener;
+        }
+
+        [Fact]
         public void DisposeMarksCueAndBanksDisposed()
         {
             Cue cue = this.soundBank.GetCue("Tone");
