@@ -227,6 +227,7 @@ FACTWaveBank *XI_WAVEBANK_CreateStreaming(FACTAudioEngine *engine, const char *w
 {
 	FACTStreamingParameters params;
 	FACTWaveBank *waveBank = NULL;
+	/* FAudio_fopen crashes on a file that can't be opened, so that is checked first. */
 	FILE *check = fopen(wgsfile, "rb");
 	if (check == NULL)
 	{
