@@ -12,12 +12,13 @@
 
 typedef int64_t HRESULT;
 
-/* Memory and files that FACT keeps using for as long as an engine lives: the in-memory wave bank
- * buffers, the streaming wave bank files and the 3D instance. The C# classes never destroy a bank,
- * so they are released together when their engine shuts down. */
+/* Memory and files that FACT keeps using while a wave bank or engine lives: the in-memory wave
+ * bank buffers, the streaming wave bank files and the 3D instance. They are released when their
+ * wave bank is destroyed, or else together when their engine shuts down. */
 typedef struct Resource
 {
 	FACTAudioEngine *engine;
+	FACTWaveBank *waveBank;
 	void *memory;
 	FAudioIOStream *file;
 	struct Resource *next;
@@ -25,23 +26,26 @@ typedef struct Resource
 
 static Resource *resources = NULL;
 
-static void KeepResource(FACTAudioEngine *engine, void *memory, FAudioIOStream *file)
+static void KeepResource(FACTAudioEngine *engine, FACTWaveBank *waveBank, void *memory,
+	FAudioIOStream *file)
 {
 	Resource *resource = (Resource *) malloc(sizeof(Resource));
 	resource->engine = engine;
+	resource->waveBank = waveBank;
 	resource->memory = memory;
 	resource->file = file;
 	resource->next = resources;
 	resources = resource;
 }
 
-static void ReleaseResources(FACTAudioEngine *engine)
+/* Releases what the engine kept, or, with a NULL engine, what the wave bank kept. */
+static void ReleaseResources(FACTAudioEngine *engine, FACTWaveBank *waveBank)
 {
 	Resource **link = &resources;
 	while (*link != NULL)
 	{
 		Resource *resource = *link;
-		if (resource->engine != engine)
+		if (engine != NULL ? resource->engine != engine : resource->waveBank != waveBank)
 		{
 			link = &resource->next;
 			continue;
@@ -132,7 +136,7 @@ void *XI_ENGINE_InitHelper(FACTAudioEngine *engine, const char *pSettingsFile)
 		free(x3dInstance);
 		return NULL;
 	}
-	KeepResource(engine, x3dInstance, NULL);
+	KeepResource(engine, NULL, x3dInstance, NULL);
 	return x3dInstance;
 }
 
@@ -188,7 +192,7 @@ HRESULT XI_ENGINE_ShutDown(FACTAudioEngine *engine)
 		return 1;
 	}
 	result = FACTAudioEngine_ShutDown(engine);
-	ReleaseResources(engine);
+	ReleaseResources(engine, NULL);
 	return result;
 }
 
@@ -217,8 +221,8 @@ FACTWaveBank *XI_WAVEBANK_CreateInMemory(FACTAudioEngine *engine, const char *wg
 		free(buffer);
 		return NULL;
 	}
-	/* FACT reads the waves from this buffer, so it stays until the engine shuts down. */
-	KeepResource(engine, buffer, NULL);
+	/* FACT reads the waves from this buffer, so it stays until the bank or engine goes. */
+	KeepResource(engine, waveBank, buffer, NULL);
 	return waveBank;
 }
 
@@ -243,8 +247,16 @@ FACTWaveBank *XI_WAVEBANK_CreateStreaming(FACTAudioEngine *engine, const char *w
 		FAudio_close((FAudioIOStream *) params.file);
 		return NULL;
 	}
-	KeepResource(engine, NULL, (FAudioIOStream *) params.file);
+	KeepResource(engine, waveBank, NULL, (FAudioIOStream *) params.file);
 	return waveBank;
+}
+
+/* FACT also destroys the cues that are playing from the bank. */
+HRESULT XI_WAVEBANK_Destroy(FACTWaveBank *waveBank)
+{
+	uint32_t result = FACTWaveBank_Destroy(waveBank);
+	ReleaseResources(NULL, waveBank);
+	return result;
 }
 
 /* Sound banks */
@@ -263,6 +275,12 @@ FACTSoundBank *XI_SOUNDBANK_Create(FACTAudioEngine *engine, const char *xsbfile)
 	/* FACT keeps its own copy of the sound bank. */
 	free(buffer);
 	return result == 0 ? soundBank : NULL;
+}
+
+/* FACT also destroys the bank's cues. */
+HRESULT XI_SOUNDBANK_Destroy(FACTSoundBank *soundBank)
+{
+	return FACTSoundBank_Destroy(soundBank);
 }
 
 float XI_SOUNDBANK_GetState(FACTSoundBank *soundBank)
@@ -311,6 +329,11 @@ uint32_t XI_CUE_GetState(FACTCue *cue)
 	uint32_t state = 0;
 	FACTCue_GetState(cue, &state);
 	return state;
+}
+
+HRESULT XI_CUE_Destroy(FACTCue *cue)
+{
+	return FACTCue_Destroy(cue);
 }
 
 HRESULT XI_CUE_Stop(FACTCue *cue, uint64_t dwFlags)

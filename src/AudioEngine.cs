@@ -13,6 +13,11 @@ namespace XactDotNetPure
         /// sound banks.
         /// </summary>
         internal IntPtr x3dInstance;
+        /// <summary>
+        /// Set when XI_CoInitializeEx succeeded, so Dispose knows there is a call to balance.
+        /// </summary>
+        private bool comInitialized;
+        private bool disposed = false;
 
         /// <summary>
         /// Initializes an Audio Engine object based on a settings file
@@ -26,14 +31,20 @@ namespace XactDotNetPure
             }
 
             // COM has to be initialized before the engine is created; Dispose makes the matching
-            // uninitialize call.
-            Imports.XI_CoInitializeEx(IntPtr.Zero, (uint)COINIT.COINIT_MULTITHREADED);
+            // uninitialize call when this one succeeds.
+            HRESULT hr = Imports.XI_CoInitializeEx(IntPtr.Zero, (uint)COINIT.COINIT_MULTITHREADED);
+            this.comInitialized = hr == HRESULT.S_OK || hr == HRESULT.S_FALSE;
             // Passing zero selects the default creation flags.
             this.instance = Imports.XI_XACT3CreateEngine(0);
 
             // Loads the settings file, which defines the categories and global variables that
             // later lookups resolve against.
             this.x3dInstance = Imports.XI_ENGINE_InitHelper(this.instance, settingsFile);
+            // A zero pointer means the settings file could not be loaded.
+            if (this.x3dInstance == IntPtr.Zero)
+            {
+                throw new InvalidOperationException();
+            }
         }
 
 
@@ -47,6 +58,11 @@ namespace XactDotNetPure
             // The name is looked up again on every call; callers that use a variable often pay for
             // the lookup each time.
             UInt16 xactName = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
+            // UInt16.MaxValue is the sentinel for a variable name that is not in the settings file.
+            if (xactName == UInt16.MaxValue)
+            {
+                throw new InvalidOperationException();
+            }
             return Imports.XI_ENGINE_GetGlobalVariable(this.instance, xactName);
         }
 
@@ -57,6 +73,10 @@ namespace XactDotNetPure
                 throw new ArgumentNullException("name");
             }
             UInt16 xactName = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
+            if (xactName == UInt16.MaxValue)
+            {
+                throw new InvalidOperationException();
+            }
             Imports.XI_ENGINE_SetGlobalVariable(this.instance, xactName, value);
         }
 
@@ -112,14 +132,23 @@ namespace XactDotNetPure
          // The bulk of the clean-up code is implemented in Dispose(bool)
          public void Dispose(bool Disposing)
          {
+             // Repeated calls are no-ops.
+             if (this.disposed)
+             {
+                 return;
+             }
              // Shutdown has to come before Release so audio stops while the handle is still valid.
              Imports.XI_ENGINE_ShutDown(this.instance);
              Imports.XI_ENGINE_Release(this.instance);
 
              this.instance = IntPtr.Zero;
-             // The finalizer runs on the finalizer thread, so this call can land on a thread other
-             // than the one that initialized COM.
-             Imports.XI_CoUninitialize();
+             this.disposed = true;
+             // The finalizer runs on the finalizer thread, which never initialized COM, so only an
+             // explicit Dispose balances a successful initialize.
+             if (Disposing && this.comInitialized)
+             {
+                 Imports.XI_CoUninitialize();
+             }
          }
     }
 }

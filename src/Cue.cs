@@ -176,12 +176,6 @@ namespace XactDotNetPure
             HRESULT res = Imports.XI_XNAApply3D(this.instance, this.engineInstance, this.x3dInstance,
                 listenForward, listenPosition, listenUp, listenVelocity, emitter.DopplerScale,
                 emitForward, emitPosition, emitUp, emitVelocity);
-            // Only S_FALSE is treated as failure, so error codes such as E_INVALIDARG pass
-            // silently.
-            if (HRESULT.S_FALSE == res)
-            {
-                throw new InvalidOperationException();
-            }
 
             try
             {
@@ -197,6 +191,11 @@ namespace XactDotNetPure
             {
                 Console.Write(String.Format("Exception Handler: {0}", e));
             }
+            // Any result but S_OK is a failure; it is raised once the blocks above are freed.
+            if (HRESULT.S_OK != res)
+            {
+                throw new InvalidOperationException();
+            }
 
         }
 
@@ -211,8 +210,8 @@ namespace XactDotNetPure
                 throw new InvalidOperationException();
             }
             HRESULT res = Imports.XI_CUE_Play(this.instance);
-            // Only S_FALSE raises an exception; other failure codes are ignored.
-            if (res == HRESULT.S_FALSE)
+            // Any result but S_OK is a failure.
+            if (res != HRESULT.S_OK)
             {
                 throw new InvalidOperationException(String.Format("The cue {0} doesn't exist", this.Name));
             }    
@@ -251,9 +250,12 @@ namespace XactDotNetPure
             {
                 throw new ArgumentNullException("name");
             }
-            // An unknown name gives a sentinel index that goes straight to the native getter
-            // without a check.
             UInt16 idx = Imports.XI_CUE_GetVariableIndex(this.instance, name);
+            // UInt16.MaxValue is the sentinel for a variable name that the cue does not define.
+            if (idx == UInt16.MaxValue)
+            {
+                throw new InvalidOperationException();
+            }
 
             return Imports.XI_CUE_GetVariable(this.instance, idx);
             
@@ -266,6 +268,10 @@ namespace XactDotNetPure
                 throw new ArgumentNullException();
             }
             UInt16 idx = Imports.XI_CUE_GetVariableIndex(this.instance, name);
+            if (idx == UInt16.MaxValue)
+            {
+                throw new InvalidOperationException();
+            }
 
             Imports.XI_CUE_SetVariable(this.instance, idx, value);
         }
@@ -283,9 +289,15 @@ namespace XactDotNetPure
         /// <param name="disposing"></param>
         private void Dispose(bool disposing)
         {
-            // Repeated calls are no-ops; only the managed copy of the cue handle is cleared.
+            // Repeated calls are no-ops. A finalized cue may still be sounding, as the one that
+            // PlayCue positions does, so it is left for its sound bank or engine to destroy, as is
+            // one that they have already destroyed.
             if (!this.disposed)
             {
+                if (disposing && !this.soundBank.IsDisposed && this.soundBank.audioEngine.instance != IntPtr.Zero)
+                {
+                    Imports.XI_CUE_Destroy(this.instance);
+                }
                 this.instance = IntPtr.Zero;
                 this.disposed = true;
             }

@@ -155,13 +155,12 @@ namespace XactDotNetPure
                     [MarshalAs(UnmanagedType.LPStr)] String szFriendlyName);
 
         /// <summary>
-        /// The count is declared by value, so the native side cannot write a result back through
-        /// it.
+        /// The native side writes the count back through the out parameter.
         /// </summary>
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern HRESULT XI_ENGINE_GetRendererCount(
                     IntPtr engine_instance,
-                    UInt16 pnRendererCount);
+                    out UInt16 pnRendererCount);
 
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern HRESULT XI_ENGINE_GetRendererDetails(
@@ -262,6 +261,13 @@ namespace XactDotNetPure
         public static extern UInt16 XI_SOUNDBANK_GetCueIndex(
                     IntPtr soundbank_instance,
                     [MarshalAs(UnmanagedType.LPStr)] String szFriendlyName);
+
+        /// <summary>
+        /// Destroys a sound bank handle together with its cues; neither may be used afterwards.
+        /// </summary>
+        [DllImport(DLLName, CharSet = CharSet.Ansi)]
+        public static extern HRESULT XI_SOUNDBANK_Destroy(
+                    IntPtr soundbank_instance);
 
         /// <summary>
         /// Prepares a cue without starting it and returns the cue handle, which the caller then

@@ -134,9 +134,14 @@ namespace XactDotNetPure
          /// </summary>
          private void Dispose(bool Disosing)
          {
-             // Repeated calls are no-ops, and only the managed copy of the handle is cleared.
+             // Repeated calls are no-ops. Destroying the native bank also destroys its cues; once the
+             // engine has shut down, it has already destroyed the bank.
              if (!this.disposed)
              {
+                 if (this.audioEngine.instance != IntPtr.Zero)
+                 {
+                     Imports.XI_SOUNDBANK_Destroy(this.instance);
+                 }
                  this.instance = IntPtr.Zero;
                  this.disposed = true;
              }

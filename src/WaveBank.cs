@@ -98,7 +98,12 @@ namespace XactDotNetPure
         {
             if (!this.disposed)
             {
-                // Clears only the managed copy of the handle; no native destroy call is made here.
+                // Destroying the native bank also destroys the cues still playing from it, which the
+                // game may hold, so a finalized bank is left for the engine's shutdown.
+                if (Disposing && this.engine.instance != IntPtr.Zero)
+                {
+                    Imports.XI_WAVEBANK_Destroy(this.instance);
+                }
                 this.instance = IntPtr.Zero;
                 this.disposed = true;
             }

@@ -13,6 +13,7 @@ namespace XactDotNetPure.Tests
             engine.Dispose();
 
             Assert.Throws<ArgumentNullException>(() => new AudioEngine(null));
+            Assert.Throws<InvalidOperationException>(() => new AudioEngine(Content.File("None.xgs")));
         }
 
         [Fact]
@@ -26,6 +27,8 @@ namespace XactDotNetPure.Tests
                 Assert.Equal(343.5f, engine.GetGlobalVariable("SpeedOfSound"));
                 Assert.Throws<ArgumentNullException>(() => engine.GetGlobalVariable(null));
                 Assert.Throws<ArgumentNullException>(() => engine.SetGlobalVariable(null, 1f));
+                Assert.Throws<InvalidOperationException>(() => engine.GetGlobalVariable("Loudness"));
+                Assert.Throws<InvalidOperationException>(() => engine.SetGlobalVariable("Loudness", 1f));
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace XactDotNetPure.Tests
@@ -132,6 +134,8 @@ namespace XactDotNetPure.Tests
             emitter.Position = new XVector3(3, 0, 0);
 
             this.soundBank.PlayCue("Tone", Listener(), emitter);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
 
             Assert.True(this.soundBank.IsInUse);
         }
@@ -151,13 +155,26 @@ namespace XactDotNetPure.Tests
         public void DisposeMarksCueAndBanksDisposed()
         {
             Cue cue = this.soundBank.GetCue("Tone");
+            cue.Play();
             cue.Dispose();
+            Assert.False(this.soundBank.IsInUse);
             this.soundBank.Dispose();
             this.waveBank.Dispose();
+            Assert.Contains("DemoStream.xwb", OpenFiles());
+            this.streamingWaveBank.Dispose();
 
             Assert.True(cue.IsDisposed);
             Assert.True(this.soundBank.IsDisposed);
             Assert.True(this.waveBank.IsDisposed);
+            Assert.DoesNotContain("DemoStream.xwb", OpenFiles());
+        }
+
+        /// <summary>
+        /// The names of the files that this process holds open.
+        /// </summary>
+        private static String[] OpenFiles()
+        {
+            return Directory.GetFiles("/proc/self/fd").Select(fd => Path.GetFileName(new FileInfo(fd).LinkTarget)).ToArray();
         }
     }
 }
