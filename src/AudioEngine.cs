@@ -17,7 +17,6 @@ namespace XactDotNetPure
         /// Set when XI_CoInitializeEx succeeded, so Dispose knows there is a call to balance.
         /// </summary>
         private bool comInitialized;
-        private bool disposed = false;
 
         /// <summary>
         /// Initializes an Audio Engine object based on a settings file
@@ -132,8 +131,8 @@ namespace XactDotNetPure
          // The bulk of the clean-up code is implemented in Dispose(bool)
          public void Dispose(bool Disposing)
          {
-             // Repeated calls are no-ops.
-             if (this.disposed)
+             // Repeated calls find the handle cleared and do nothing.
+             if (this.instance == IntPtr.Zero)
              {
                  return;
              }
@@ -142,7 +141,6 @@ namespace XactDotNetPure
              Imports.XI_ENGINE_Release(this.instance);
 
              this.instance = IntPtr.Zero;
-             this.disposed = true;
              // The finalizer runs on the finalizer thread, which never initialized COM, so only an
              // explicit Dispose balances a successful initialize.
              if (Disposing && this.comInitialized)
