@@ -207,11 +207,11 @@ HRESULT XI_ENGINE_Release(FACTAudioEngine *engine)
 
 /* Wave banks */
 
-FACTWaveBank *XI_WAVEBANK_CreateInMemory(FACTAudioEngine *engine, const char *wgsfile)
+FACTWaveBank *XI_WAVEBANK_CreateInMemory(FACTAudioEngine *engine, const char *xwbfile)
 {
 	FACTWaveBank *waveBank = NULL;
 	uint32_t size;
-	void *buffer = ReadWholeFile(wgsfile, &size);
+	void *buffer = ReadWholeFile(xwbfile, &size);
 	if (buffer == NULL)
 	{
 		return NULL;
@@ -226,20 +226,20 @@ FACTWaveBank *XI_WAVEBANK_CreateInMemory(FACTAudioEngine *engine, const char *wg
 	return waveBank;
 }
 
-FACTWaveBank *XI_WAVEBANK_CreateStreaming(FACTAudioEngine *engine, const char *wgsfile,
+FACTWaveBank *XI_WAVEBANK_CreateStreaming(FACTAudioEngine *engine, const char *xwbfile,
 	int32_t offset, int16_t packetsize)
 {
 	FACTStreamingParameters params;
 	FACTWaveBank *waveBank = NULL;
 	/* FAudio_fopen crashes on a file that can't be opened, so that is checked first. */
-	FILE *check = fopen(wgsfile, "rb");
+	FILE *check = fopen(xwbfile, "rb");
 	if (check == NULL)
 	{
 		return NULL;
 	}
 	fclose(check);
 	memset(&params, 0, sizeof(params));
-	params.file = FAudio_fopen(wgsfile);
+	params.file = FAudio_fopen(xwbfile);
 	params.offset = (uint32_t) offset;
 	params.packetSize = (uint16_t) packetsize;
 	if (FACTAudioEngine_CreateStreamingWaveBank(engine, &params, &waveBank) != 0)
@@ -341,9 +341,9 @@ HRESULT XI_CUE_Stop(FACTCue *cue, uint64_t dwFlags)
 	return FACTCue_Stop(cue, (uint32_t) dwFlags);
 }
 
-uint16_t XI_CUE_GetVariableIndex(FACTCue *cue, const char *szFrienlyName)
+uint16_t XI_CUE_GetVariableIndex(FACTCue *cue, const char *szFriendlyName)
 {
-	return FACTCue_GetVariableIndex(cue, szFrienlyName);
+	return FACTCue_GetVariableIndex(cue, szFriendlyName);
 }
 
 float XI_CUE_GetVariable(FACTCue *cue, uint16_t nIndex)

@@ -22,7 +22,7 @@ namespace XactDotNetPure
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern IntPtr XI_WAVEBANK_CreateInMemory(
                     IntPtr engine_instance, 
-                    [MarshalAs(UnmanagedType.LPStr)] String wgsfile);
+                    [MarshalAs(UnmanagedType.LPStr)] String xwbfile);
 
         /// <summary>
         /// Opens a wave bank for streaming; offset and packet size are handed through unchanged,
@@ -31,7 +31,7 @@ namespace XactDotNetPure
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern IntPtr XI_WAVEBANK_CreateStreaming(
                     IntPtr engine_instance,
-                    [MarshalAs(UnmanagedType.LPStr)] String wgsfile,
+                    [MarshalAs(UnmanagedType.LPStr)] String xwbfile,
                     Int32 offset,
                     Int16 packetsize);
 
@@ -80,7 +80,7 @@ namespace XactDotNetPure
                     [MarshalAs(UnmanagedType.LPArray)] Byte[] X3DInstance,
                     IntPtr pListener,
                     IntPtr pEmitter,
-                    UInt32 dwCoInit);
+                    UInt32 dwCalculateFlags);
 
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern HRESULT XI_XACT3DInitialize(
@@ -95,7 +95,7 @@ namespace XactDotNetPure
                     IntPtr engine_instance);
 
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
-        public static extern HRESULT XI_ENGINE_CreateInMemoryWabeBank(
+        public static extern HRESULT XI_ENGINE_CreateInMemoryWaveBank(
                     IntPtr engine_instance,
                     IntPtr pvBuffer,
                     UInt32 dwSize,
@@ -116,7 +116,7 @@ namespace XactDotNetPure
         public static extern HRESULT XI_ENGINE_CreateStreamingWaveBank(
                     IntPtr engine_instance,
                     IntPtr pParams,
-                    IntPtr pSoundBank);
+                    IntPtr pWaveBank);
 
         /// <summary>
         /// Drives the engine's periodic work; cue state and variables are only refreshed when this
@@ -320,7 +320,7 @@ namespace XactDotNetPure
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern UInt16 XI_CUE_GetVariableIndex(
                     IntPtr cue_instance,
-                    [MarshalAs(UnmanagedType.LPStr)] String szFrienlyName);
+                    [MarshalAs(UnmanagedType.LPStr)] String szFriendlyName);
 
         [DllImport(DLLName, CharSet = CharSet.Ansi)]
         public static extern HRESULT XI_CUE_SetVariable(
