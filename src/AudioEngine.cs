@@ -56,13 +56,13 @@ namespace XactDotNetPure
             }
             // The name is looked up again on every call; callers that use a variable often pay for
             // the lookup each time.
-            UInt16 xactName = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
+            UInt16 index = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
             // UInt16.MaxValue is the sentinel for a variable name that is not in the settings file.
-            if (xactName == UInt16.MaxValue)
+            if (index == UInt16.MaxValue)
             {
                 throw new InvalidOperationException();
             }
-            return Imports.XI_ENGINE_GetGlobalVariable(this.instance, xactName);
+            return Imports.XI_ENGINE_GetGlobalVariable(this.instance, index);
         }
 
         public void SetGlobalVariable(String name, float value)
@@ -71,12 +71,12 @@ namespace XactDotNetPure
             {
                 throw new ArgumentNullException("name");
             }
-            UInt16 xactName = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
-            if (xactName == UInt16.MaxValue)
+            UInt16 index = Imports.XI_ENGINE_GetGlobalVariableIndex(this.instance, name);
+            if (index == UInt16.MaxValue)
             {
                 throw new InvalidOperationException();
             }
-            Imports.XI_ENGINE_SetGlobalVariable(this.instance, xactName, value);
+            Imports.XI_ENGINE_SetGlobalVariable(this.instance, index, value);
         }
 
          // Implement IDisposable.
@@ -89,7 +89,7 @@ namespace XactDotNetPure
           }
 
          /// <summary>
-         /// Please call this function then getter/setter methods
+         /// Please call this function before getter/setter methods
          /// </summary>
          public void Update()
          {
@@ -110,17 +110,17 @@ namespace XactDotNetPure
          {
              // Copies a handle and index into a value struct; every copy refers to the same native
              // category.
-             AudioCategory tmp = new AudioCategory();
-             tmp.Engine = this;
-             tmp.Name = name;
-             tmp.XactCategory = Imports.XI_ENGINE_GetCategory(this.instance, name);
+             AudioCategory category = new AudioCategory();
+             category.Engine = this;
+             category.Name = name;
+             category.XactCategory = Imports.XI_ENGINE_GetCategory(this.instance, name);
              // UInt16.MaxValue is the sentinel for a category name that is not in the settings
              // file.
-             if(tmp.XactCategory == UInt16.MaxValue)
+             if(category.XactCategory == UInt16.MaxValue)
              {
                  throw new InvalidOperationException();
              }
-             return tmp;
+             return category;
          }
 
          ~AudioEngine() 

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace XactDotNetPure
 {
@@ -21,8 +20,8 @@ namespace XactDotNetPure
                  // Engine in-use bit; the engine reports it together with other state bits, so
                  // the float that XI_SOUNDBANK_GetState returns is turned back into bits first.
                  const UInt32 XACT_STATE_INUSE = 128;
-                 float tmp = Imports.XI_SOUNDBANK_GetState(this.instance);
-                 return ((UInt32)tmp & XACT_STATE_INUSE) != 0;
+                 float state = Imports.XI_SOUNDBANK_GetState(this.instance);
+                 return ((UInt32)state & XACT_STATE_INUSE) != 0;
              }
          }
 
@@ -77,8 +76,7 @@ namespace XactDotNetPure
              // Flags and time offset of zero prepare the cue from its start.
              IntPtr cueInstance = Imports.XI_SOUNDBANK_Prepare(this.instance, index, 0, 0);
 
-             Cue tmp = new Cue(this, name, cueInstance);
-             return tmp;
+             return new Cue(this, name, cueInstance);
          }
     
          public void PlayCue(String name)
@@ -117,9 +115,9 @@ namespace XactDotNetPure
              IntPtr cueInstance = Imports.XI_SOUNDBANK_Prepare(this.instance, index, 0, 0);
 
              // The Cue object is not returned, so the caller cannot control this instance later.
-             Cue cuetmp = new Cue(this, name, cueInstance ); 
-             cuetmp.Apply3D(listener, emitter);
-             cuetmp.Play();
+             Cue cue = new Cue(this, name, cueInstance);
+             cue.Apply3D(listener, emitter);
+             cue.Play();
          }
 
 
@@ -132,7 +130,7 @@ namespace XactDotNetPure
          /// <summary>
          /// Performs all cleaning for this SoundBank
          /// </summary>
-         private void Dispose(bool Disosing)
+         private void Dispose(bool disposing)
          {
              // Repeated calls are no-ops. Destroying the native bank also destroys its cues; once the
              // engine has shut down, it has already destroyed the bank.

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace XactDotNetPure
 {
@@ -17,7 +16,6 @@ namespace XactDotNetPure
         /// Holds the engine reference so the engine outlives this bank while the bank is reachable.
         /// </summary>
         internal AudioEngine engine;
-        private HRESULT hr;
 
         private bool disposed = false;
         /// <summary>
@@ -94,13 +92,13 @@ namespace XactDotNetPure
         /// Guarded by the disposed flag, so repeated Dispose calls, or Dispose followed by the
         /// finalizer, do nothing the second time.
         /// </summary>
-        private void Dispose(Boolean Disposing)
+        private void Dispose(Boolean disposing)
         {
             if (!this.disposed)
             {
                 // Destroying the native bank also destroys the cues still playing from it, which the
                 // game may hold, so a finalized bank is left for the engine's shutdown.
-                if (Disposing && this.engine.instance != IntPtr.Zero)
+                if (disposing && this.engine.instance != IntPtr.Zero)
                 {
                     Imports.XI_WAVEBANK_Destroy(this.instance);
                 }
