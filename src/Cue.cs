@@ -21,7 +21,7 @@ namespace XactDotNetPure
 
         #endregion
 
-        #region delcarations
+        #region declarations
 
         // The Dispose(bool) method is called by Dispose() and the finalizer.
 
@@ -42,9 +42,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_CREATED = 1;
-                return ((state & XACT_CUESTATE_CREATED) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_CREATED) != 0);
             }
         }
 
@@ -52,9 +51,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_PAUSED = 64;
-                return ((state & XACT_CUESTATE_PAUSED) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_PAUSED) != 0);
             }
         }
 
@@ -62,9 +60,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_PLAYING = 8;
-                return ((state & XACT_CUESTATE_PLAYING) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_PLAYING) != 0);
             }
         }
 
@@ -72,9 +69,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_PREPARED = 4;
-                return ((state & XACT_CUESTATE_PREPARED) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_PREPARED) != 0);
             }
         }
 
@@ -82,9 +78,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_PREPARING = 2;
-                return ((state & XACT_CUESTATE_PREPARING) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_PREPARING) != 0);
             }
         }
 
@@ -92,9 +87,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_STOPPED = 32;
-                return ((state & XACT_CUESTATE_STOPPED) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_STOPPED) != 0);
             }
         }
 
@@ -102,9 +96,8 @@ namespace XactDotNetPure
         {
             get
             {
-                UInt64 state = Imports.XI_CUE_GetState(this.instance);
-                const UInt64 XACT_CUESTATE_STOPPING = 16;
-                return ((state & XACT_CUESTATE_STOPPING) != 0);
+                XACT_CUESTATE state = (XACT_CUESTATE)Imports.XI_CUE_GetState(this.instance);
+                return ((state & XACT_CUESTATE.XACT_CUESTATE_STOPPING) != 0);
             }
         }
 
@@ -149,7 +142,7 @@ namespace XactDotNetPure
             IntPtr listenPosition = Marshal.AllocHGlobal(Marshal.SizeOf(listener.Position.vect));
             IntPtr listenVelocity = Marshal.AllocHGlobal(Marshal.SizeOf(listener.Velocity.vect));
 
-            IntPtr emitForward = Marshal.AllocHGlobal(Marshal.SizeOf(emitter.Up.vect));
+            IntPtr emitForward = Marshal.AllocHGlobal(Marshal.SizeOf(emitter.Forward.vect));
             IntPtr emitUp = Marshal.AllocHGlobal(Marshal.SizeOf(emitter.Up.vect));
             IntPtr emitPosition = Marshal.AllocHGlobal(Marshal.SizeOf(emitter.Position.vect));
             IntPtr emitVelocity = Marshal.AllocHGlobal(Marshal.SizeOf(emitter.Velocity.vect));
@@ -218,7 +211,7 @@ namespace XactDotNetPure
         }
 
         /// <summary>
-        /// Please call the resume() function to resume play
+        /// Please call the Resume() function to resume play
         /// </summary>
         public void Pause()
         {
@@ -226,7 +219,7 @@ namespace XactDotNetPure
         }
 
         /// <summary>
-        /// Please call the pause() function in order to pause the sound 
+        /// Please call the Pause() function in order to pause the sound 
         /// </summary>
         public void Resume()
         {
@@ -235,8 +228,7 @@ namespace XactDotNetPure
 
         public void Stop(AudioStopOptions options)
         {
-            // The cast to UInt32 widens to the import's UInt64 flags parameter.
-            Imports.XI_CUE_Stop(this.instance, (UInt32)options);
+            Imports.XI_CUE_Stop(this.instance, (UInt64)options);
         }
 
         /// <summary>

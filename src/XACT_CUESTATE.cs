@@ -1,8 +1,7 @@
 namespace XactDotNetPure
 {
     /// <summary>
-    /// Bit flags returned by XI_CUE_GetState; these values match the constants in the Cue state
-    /// properties.
+    /// Bit flags returned by XI_CUE_GetState, which the Cue state properties test.
     /// </summary>
     enum XACT_CUESTATE : ulong
     {
