@@ -31,7 +31,7 @@ namespace XactDotNetPure
     /// </summary>
     enum HRESULT : Int64
     {
-        S_OK         = 00000000L,
+        S_OK         = 0x00000000,
         S_FALSE      = 0x00000001,
         E_INVALIDARG = 0x80070057,
         E_OUTOFMEMORY= 0x8007000E
