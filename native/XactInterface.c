@@ -182,26 +182,16 @@ HRESULT XI_ENGINE_Stop(FACTAudioEngine *engine, uint16_t nCategory, uint32_t dwF
 	return FACTAudioEngine_Stop(engine, nCategory, dwFlags);
 }
 
-/* ShutDown destroys every bank and cue of the engine; after it, what they used is released. The
- * C# finalizer of an engine whose constructor threw hands in NULL. */
+/* ShutDown destroys every bank and cue of the engine; after it, what they used is released. */
 HRESULT XI_ENGINE_ShutDown(FACTAudioEngine *engine)
 {
-	uint32_t result;
-	if (engine == NULL)
-	{
-		return 1;
-	}
-	result = FACTAudioEngine_ShutDown(engine);
+	uint32_t result = FACTAudioEngine_ShutDown(engine);
 	ReleaseResources(engine, NULL);
 	return result;
 }
 
 HRESULT XI_ENGINE_Release(FACTAudioEngine *engine)
 {
-	if (engine == NULL)
-	{
-		return 1;
-	}
 	return FACTAudioEngine_Release(engine);
 }
 
